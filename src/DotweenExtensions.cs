@@ -40,8 +40,9 @@ public static class DOTweenExtensions
         }
 
         animation.tween.PlayBackwards();
-        var task = animation.tween.AwaitForComplete();
-        if (instant) animation.tween.Complete();
+        // Backwards play ends at the start, so await the rewind, not completion.
+        var task = animation.tween.AwaitForRewind();
+        if (instant) animation.tween.Rewind();
         await task;
     }
 

@@ -1,5 +1,4 @@
 using Newtonsoft.Json.Linq;
-using Sirenix.OdinInspector;
 using System;
 using TMPro;
 using UnityEngine;

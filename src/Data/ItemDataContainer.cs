@@ -1,0 +1,8 @@
+using Data.DataScripts;
+
+namespace Data
+{
+    public class ItemDataContainer : GameDataContainer<string, ItemData>
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using Data.DataScripts;
+
+namespace Data
+{
+    public class PatientDataContainer : GameDataContainer<string, PatientData>
+    {
+    }
+}

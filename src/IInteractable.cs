@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public interface IInteractable
+{
+    Transform Pivot { get; }
+    void Interact(GameObject interactor);
+}
