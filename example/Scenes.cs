@@ -28,7 +28,7 @@ public static class Scenes
         var canvas = Make("Canvas", root, 0f, 0f, typeof(Canvas), typeof(UITitle));
         var start = Make("Start", canvas, 960f, 400f, typeof(Button), typeof(TextMeshProUGUI));
         start.GetComponent<TextMeshProUGUI>().text = "Start";
-        Set(canvas.GetComponent<UITitle>(), "_btnStart", start.GetComponent<Button>());
+        Set(canvas.GetComponent<UITitle>(), ("_btnStart", start.GetComponent<Button>()));
         root.SetActive(true);
     }
 
@@ -42,81 +42,63 @@ public static class Scenes
         var slots = new List<UICInventoryItem>();
         for (int i = 1; i <= 4; i++)
         {
-            var slot = Make("Slot" + i, ui, 760f + i * 80f, 60f, typeof(UICInventoryItem));
-            Set(slot.GetComponent<UICInventoryItem>(), "_itemIcon", Make("Icon" + i, slot, 0f, 0f, typeof(Image)).GetComponent<Image>());
-            Set(slot.GetComponent<UICInventoryItem>(), "_itemText", Make("Count" + i, slot, 20f, -20f, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>());
-            slots.Add(slot.GetComponent<UICInventoryItem>());
+            var slot = Make("Slot" + i, ui, 760f + i * 80f, 60f, typeof(UICInventoryItem)).GetComponent<UICInventoryItem>();
+            Set(slot, ("_itemIcon", Make("Icon" + i, slot.gameObject, 0f, 0f, typeof(Image)).GetComponent<Image>()),
+                ("_itemText", Make("Count" + i, slot.gameObject, 20f, -20f, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>()));
+            slots.Add(slot);
         }
 
-        Set(ui.GetComponent<UICInventory>(), "_inventoryItems", slots);
-        Set(ui.GetComponent<UIGame>(), "_uiInventory", ui.GetComponent<UICInventory>());
-        Set(ui.GetComponent<UIGame>(), "_hpSlider", Make("HP", ui, 160f, 1040f, typeof(Slider)).GetComponent<Slider>());
-        Set(ui.GetComponent<UIGame>(), "_imgSpace", Make("Space", ui, 0f, 0f, typeof(Image)).GetComponent<Image>());
-        Set(ui.GetComponent<UIGame>(), "_interactHpSlider", Make("InteractHp", ui, 0f, 0f, typeof(Slider)).GetComponent<Slider>());
-        var worldUIRoot = Make("WorldUIRoot", canvas, 0f, 0f);
+        Set(ui.GetComponent<UICInventory>(), ("_inventoryItems", slots));
+        Set(ui.GetComponent<UIGame>(), ("_uiInventory", ui.GetComponent<UICInventory>()),
+            ("_hpSlider", Make("HP", ui, 160f, 1040f, typeof(Slider)).GetComponent<Slider>()),
+            ("_imgSpace", Make("Space", ui, 0f, 0f, typeof(Image)).GetComponent<Image>()),
+            ("_interactHpSlider", Make("InteractHp", ui, 0f, 0f, typeof(Slider)).GetComponent<Slider>()));
 
         var player = Make("Player", root, 0f, 0f, typeof(PlayerController), typeof(Collider));
         var sensor = Make("Sensor", player, 0f, 0f, typeof(InteractSensor), typeof(Collider));
         sensor.GetComponent<Collider>().radius = 1.5f;
-        Set(player.GetComponent<PlayerController>(), "_sensor", sensor.GetComponent<InteractSensor>());
+        Set(player.GetComponent<PlayerController>(), ("_sensor", sensor.GetComponent<InteractSensor>()));
 
         var home = Make("Home", root, 0f, 0f);
-        var homeEntry = Make("HomeEntry", home, 0f, 0f);
         Make("ToFieldPortal", home, 6f, 0f, typeof(ToFieldPortal), typeof(Collider)).GetComponent<Collider>().radius = 1f;
-        var patientSpawnPoint = Make("PatientSpawnPoint", home, -4f, 0f);
 
         var field = Make("Field", root, 0f, 0f);
         field.SetActive(false);
-        var fieldEntry = Make("FieldEntry", field, -6f, 0f);
         Make("ToHomePortal", field, -10f, 0f, typeof(ToHomePortal), typeof(Collider)).GetComponent<Collider>().radius = 1f;
         var spawner = Make("SpawnManager", field, -6f, 4f, typeof(SpawnManager));
         for (int i = 1; i <= 5; i++) Make("SpawnPoint" + i, spawner, i * 3f, 0f);
         var interactable = Make("Interactable", field, 0f, 0f, typeof(InteractableObject), typeof(Collider));
         interactable.SetActive(false);
-        Set(interactable.GetComponent<InteractableObject>(), "Pivot", Make("Pivot", interactable, 0f, 1f).transform);
-        Set(interactable.GetComponent<InteractableObject>(), "_itemIds", new List<string> { "herb", "mushroom", "berry" });
-        Set(interactable.GetComponent<InteractableObject>(), "_hpRange", new RangeInt(2, 4));
+        Set(interactable.GetComponent<InteractableObject>(), ("Pivot", Make("Pivot", interactable, 0f, 1f).transform),
+            ("_itemIds", new List<string> { "herb", "mushroom", "berry" }), ("_hpRange", new RangeInt(2, 4)));
         var monster = Make("Monster", field, 0f, 0f, typeof(Collider));
         monster.SetActive(false);
-        Set(spawner.GetComponent<SpawnManager>(), "_radius", 0.5f);
-        Set(spawner.GetComponent<SpawnManager>(), "_interactableObject", interactable.GetComponent<InteractableObject>());
-        Set(spawner.GetComponent<SpawnManager>(), "_monster", monster);
+        Set(spawner.GetComponent<SpawnManager>(), ("_radius", 0.5f), ("_interactableObject", interactable.GetComponent<InteractableObject>()),
+            ("_monster", monster));
 
         var prefabs = Make("Prefabs", root, 0f, 0f);
         prefabs.SetActive(false);
         var requiredItemUI = Make("RequiredItemUI", prefabs, 0f, 0f, typeof(Image), typeof(DOTweenAnimation), typeof(DOTweenAnimation), typeof(RequiredItemUI));
         var animations = requiredItemUI.GetComponents<DOTweenAnimation>();
-        Set(requiredItemUI.GetComponent<RequiredItemUI>(), "_image", requiredItemUI.GetComponent<Image>());
-        Set(requiredItemUI.GetComponent<RequiredItemUI>(), "ShowAnimation", animations[0]);
-        Set(requiredItemUI.GetComponent<RequiredItemUI>(), "ShakeAnimation", animations[1]);
         animations[0].duration = animations[1].duration = 0.3f;
+        Set(requiredItemUI.GetComponent<RequiredItemUI>(), ("_image", requiredItemUI.GetComponent<Image>()),
+            ("ShowAnimation", animations[0]), ("ShakeAnimation", animations[1]));
         var chatBubbleUI = Make("ChatBubbleUI", prefabs, 0f, 0f, typeof(TextMeshProUGUI), typeof(ChatBubbleUI));
-        Set(chatBubbleUI.GetComponent<ChatBubbleUI>(), "_text", chatBubbleUI.GetComponent<TextMeshProUGUI>());
-        var patientObject = Make("Patient", prefabs, 0f, 0f, typeof(Npc), typeof(Patient), typeof(Collider), typeof(SpriteRenderer), typeof(DOTweenAnimation));
-        var patient = patientObject.GetComponent<Patient>();
-        patientObject.GetComponent<DOTweenAnimation>().duration = 0.5f;
-        Set(patient, "Npc", patientObject.GetComponent<Npc>());
-        Set(patient, "Pivot", Make("Pivot", patientObject, 0f, 1f).transform);
-        Set(patient, "RequiredItemUIPivot", Make("RequiredItemUIPivot", patientObject, 0f, 1.5f).transform);
-        Set(patient, "ChatBubbleUIPivot", Make("ChatBubbleUIPivot", patientObject, 0f, 2f).transform);
-        Set(patient, "_spawnAnimation", patientObject.GetComponent<DOTweenAnimation>());
-        Set(patient, "_chatInterval", new RangeFloat { Min = 3f, Max = 5f });
-        Set(patient, "_damageInterval", new RangeFloat { Min = 6f, Max = 9f });
-        Set(patient, "_requiredItemUIPrefab", requiredItemUI.GetComponent<RequiredItemUI>());
-        Set(patient, "_chatBubbleUIPrefab", chatBubbleUI.GetComponent<ChatBubbleUI>());
-        Set(patient, "_spriteRenderer", patientObject.GetComponent<SpriteRenderer>());
+        Set(chatBubbleUI.GetComponent<ChatBubbleUI>(), ("_text", chatBubbleUI.GetComponent<TextMeshProUGUI>()));
+        var patient = Make("Patient", prefabs, 0f, 0f, typeof(Npc), typeof(Patient), typeof(Collider), typeof(SpriteRenderer), typeof(DOTweenAnimation));
+        patient.GetComponent<DOTweenAnimation>().duration = 0.5f;
+        Set(patient.GetComponent<Patient>(), ("Npc", patient.GetComponent<Npc>()), ("Pivot", Make("Pivot", patient, 0f, 1f).transform),
+            ("RequiredItemUIPivot", Make("RequiredItemUIPivot", patient, 0f, 1.5f).transform),
+            ("ChatBubbleUIPivot", Make("ChatBubbleUIPivot", patient, 0f, 2f).transform),
+            ("_spawnAnimation", patient.GetComponent<DOTweenAnimation>()), ("_chatInterval", new RangeFloat { Min = 3f, Max = 5f }),
+            ("_damageInterval", new RangeFloat { Min = 6f, Max = 9f }), ("_requiredItemUIPrefab", requiredItemUI.GetComponent<RequiredItemUI>()),
+            ("_chatBubbleUIPrefab", chatBubbleUI.GetComponent<ChatBubbleUI>()), ("_spriteRenderer", patient.GetComponent<SpriteRenderer>()));
 
-        var gameManager = Make("GameManager", root, 0f, 0f, typeof(GameManager)).GetComponent<GameManager>();
-        Set(gameManager, "UIGame", ui.GetComponent<UIGame>());
-        Set(gameManager, "WorldUIRoot", worldUIRoot.transform);
-        Set(gameManager, "_player", player.transform);
-        Set(gameManager, "_homeMap", home);
-        Set(gameManager, "_homeEntryPoint", homeEntry.transform);
-        Set(gameManager, "_fieldMap", field);
-        Set(gameManager, "_fieldEntryPoint", fieldEntry.transform);
-        Set(gameManager, "_patientPrefab", patient);
-        Set(gameManager, "_patientSpawnPoint", patientSpawnPoint.transform);
-        Set(gameManager, "_patientIds", new List<string> { "grandma", "boy" });
+        Set(Make("GameManager", root, 0f, 0f, typeof(GameManager)).GetComponent<GameManager>(), ("UIGame", ui.GetComponent<UIGame>()),
+            ("WorldUIRoot", Make("WorldUIRoot", canvas, 0f, 0f).transform), ("_player", player.transform), ("_homeMap", home),
+            ("_homeEntryPoint", Make("HomeEntry", home, 0f, 0f).transform), ("_fieldMap", field),
+            ("_fieldEntryPoint", Make("FieldEntry", field, -6f, 0f).transform), ("_patientPrefab", patient.GetComponent<Patient>()),
+            ("_patientSpawnPoint", Make("PatientSpawnPoint", home, -4f, 0f).transform), ("_patientIds", new List<string> { "grandma", "boy" }));
         root.SetActive(true);
     }
 
@@ -139,11 +121,11 @@ public static class Scenes
         return gameObject;
     }
 
-    // Sets a serialized field, or an auto-property's backing field, as a scene file does.
-    private static void Set(Object target, string name, object value)
+    // Sets serialized fields, or auto-properties' backing fields, as a scene file does.
+    public static void Set(Object target, params (string name, object value)[] fields)
     {
         const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
-        var field = target.GetType().GetField(name, flags) ?? target.GetType().GetField($"<{name}>k__BackingField", flags);
-        field.SetValue(target, value);
+        foreach (var (name, value) in fields)
+            (target.GetType().GetField(name, flags) ?? target.GetType().GetField($"<{name}>k__BackingField", flags)).SetValue(target, value);
     }
 }
