@@ -66,7 +66,7 @@ public static class Scenes
         field.SetActive(false);
         Make("ToHomePortal", field, -10f, 0f, typeof(ToHomePortal), typeof(Collider)).GetComponent<Collider>().radius = 1f;
         var spawner = Make("SpawnManager", field, -6f, 4f, typeof(SpawnManager));
-        for (int i = 1; i <= 5; i++) Make("SpawnPoint" + i, spawner, i * 3f, 0f);
+        for (int i = 1; i <= 5; i++) Make("SpawnPoint" + i, spawner, i * 4f, 0f);
         var interactable = Make("Interactable", field, 0f, 0f, typeof(InteractableObject), typeof(Collider));
         interactable.SetActive(false);
         Set(interactable.GetComponent<InteractableObject>(), ("Pivot", Make("Pivot", interactable, 0f, 1f).transform),

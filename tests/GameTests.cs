@@ -151,7 +151,7 @@ public class GameTests
         SpawnManager.Instance.Spawn(10, true);
         var monsters = All<Collider>().Where(c => c.name.StartsWith("Monster")).ToArray();
         Assert.Equal(6, monsters.Length);
-        Assert.Equal(6, monsters.Select(m => System.Math.Round(m.transform.position.x / 3f)).Distinct().Count());
+        Assert.Equal(6, monsters.Select(m => System.Math.Round((m.transform.position.x + 6f) / 4f)).Distinct().Count());
         SpawnManager.Instance.Spawn(10, true);
         Assert.Equal(11, All<Collider>().Count(c => c.name.StartsWith("Monster")));
     }
