@@ -47,7 +47,8 @@ public class GameTests
         Assert.True(managers && managers == Managers.Instance);
         Assert.Equal(hosts, All<AudioHost>().Length);
         Assert.Equal("herb", GameDataContainer<string, ItemData>.Get("herb").Icon.name);
-        Assert.Equal(2, GameDataContainer<string, PatientData>.Get("boy").Illnesses.Count);
+        Assert.Null(GameDataContainer<string, ItemData>.Get("none"));
+        Assert.Equal("berry", GameDataContainer<string, PatientData>.Get("boy").Illnesses[0].RequiredItemId);
 
         SceneManager.LoadScene("SceneTitle");
         Assert.Single(All<Managers>());

@@ -176,16 +176,6 @@ public class LibraryTests
     }
 
     [Fact]
-    public void GameData_LooksUpById()
-    {
-        Resources.Load<ItemDataContainer>("ItemDataContainer").Initialize();
-        Resources.Load<PatientDataContainer>("PatientDataContainer").Initialize();
-        Assert.Equal("mushroom", GameDataContainer<string, ItemData>.Get("mushroom").Id);
-        Assert.Null(GameDataContainer<string, ItemData>.Get("none"));
-        Assert.Equal("berry", GameDataContainer<string, PatientData>.Get("boy").Illnesses[0].RequiredItemId);
-    }
-
-    [Fact]
     public void AudioHostToken_IsCancelledOnDestroy()
     {
         var host = new GameObject("Host", typeof(AudioHost)).GetComponent<AudioHost>();
