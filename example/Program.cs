@@ -43,9 +43,10 @@ public static class Program
                     Run(FrameSeconds);
                     break;
                 case "move":
-                    Input.SetAxis("Horizontal", Number(words[1]));
-                    Input.SetAxis("Vertical", Number(words[2]));
-                    Run(Number(words[3]));
+                    var (x, z, seconds) = (Number(words[1]), Number(words[2]), Number(words[3]));
+                    Input.SetAxis("Horizontal", x);
+                    Input.SetAxis("Vertical", z);
+                    Run(seconds);
                     Input.SetAxis("Horizontal", 0f);
                     Input.SetAxis("Vertical", 0f);
                     break;
