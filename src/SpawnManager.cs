@@ -46,9 +46,13 @@ public class SpawnManager : MonoBehaviour
             obj.gameObject.SetActive(false);
             _objectPool.Enqueue(obj);
         }
-        // The scene template joins the pool as well, so a refill of 5 yields 6 objects.
-        _objectPool.Enqueue(_interactableObject);
-        _interactableObject.gameObject.SetActive(false);
+        // The scene template joins the pool until it is placed, so the first refill of 5 yields 6
+        // objects.
+        if (!_enableObjects.Contains(_interactableObject.gameObject))
+        {
+            _objectPool.Enqueue(_interactableObject);
+            _interactableObject.gameObject.SetActive(false);
+        }
     }
 
     private void MakeMonsterObject(int count)
@@ -63,8 +67,11 @@ public class SpawnManager : MonoBehaviour
             obj.gameObject.SetActive(false);
             _monsterPool.Enqueue(obj);
         }
-        _monsterPool.Enqueue(_monster);
-        _monster.gameObject.SetActive(false);
+        if (!_enableObjects.Contains(_monster))
+        {
+            _monsterPool.Enqueue(_monster);
+            _monster.gameObject.SetActive(false);
+        }
     }
     private InteractableObject GetObject()
     {

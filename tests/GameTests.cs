@@ -93,8 +93,15 @@ public class GameTests
         Assert.True(patient && prompt && patient.transform.position == stoppedAt);
 
         Player.position = Vector3.zero;
+        Play("wait 0.1");
+        Player.position = patient.transform.position;
         Play("wait 0.5");
-        Assert.True(prompt == null);
+        var again = All<RequiredItemUI>().Single();
+        Assert.True(prompt == null && again);
+
+        Player.position = Vector3.zero;
+        Play("wait 0.5");
+        Assert.True(again == null);
         Assert.Null(GameObject.Find("Space"));
         Assert.False(patient.Npc.IsPaused);
         Assert.True(patient.Npc.IsMovableAt > Time.timeAsDouble);
@@ -107,11 +114,12 @@ public class GameTests
         var patient = All<Patient>().Single();
         var item = GameDataContainer<string, ItemData>.Get(patient.CurrentIllness.RequiredItemId);
         GameManager.Instance.AddItem(item);
+        GameManager.Instance.AddItem(item);
         Player.position = patient.transform.position;
-        Play("wait 0.1", "press space");
-        Assert.False(GameManager.Instance.HasItem(item, out _));
+        Play("wait 0.1", "press space", "wait 0.5", "press space");
+        Assert.True(GameManager.Instance.HasItem(item, out var count) && count == 1);
         Assert.Contains(All<TextMeshProUGUI>(), t => t.text == "고마워!!");
-        Play("wait 3");
+        Play("wait 2.5");
         Assert.True(patient);
         Play("wait 1");
         Assert.True(patient == null);
@@ -154,7 +162,11 @@ public class GameTests
         Assert.Equal(6, monsters.Length);
         Assert.Equal(6, monsters.Select(m => System.Math.Round((m.transform.position.x + 6f) / 4f)).Distinct().Count());
         SpawnManager.Instance.Spawn(10, true);
-        Assert.Equal(11, All<Collider>().Count(c => c.name.StartsWith("Monster")));
+        Assert.Equal(12, All<Collider>().Count(c => c.name.StartsWith("Monster")));
+        var objects = All<InteractableObject>().Length;
+        SpawnManager.Instance.Spawn(6, false);
+        SpawnManager.Instance.Spawn(6, false);
+        Assert.Equal(objects + 12, All<InteractableObject>().Length);
     }
 
     [Fact]

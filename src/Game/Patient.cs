@@ -141,13 +141,19 @@ namespace Game
             Npc.IsPaused = false;
             Npc.IsMovableAt = Time.timeAsDouble + 1.0;
             // The UI is destroyed only after its show animation has played in reverse.
-            await _requiredItemUI.ShowAnimation.PlayBackwardsAsync();
-            Destroy(_requiredItemUI.gameObject);
+            var requiredItemUI = _requiredItemUI;
             _requiredItemUI = null;
+            await requiredItemUI.ShowAnimation.PlayBackwardsAsync();
+            Destroy(requiredItemUI.gameObject);
         }
 
         public void Interact(GameObject interactor)
         {
+            if (_isGone)
+            {
+                return;
+            }
+            
             var requiredItem = GameDataContainer<string, ItemData>.Get(CurrentIllness.RequiredItemId);
             // The item is taken only if the player holds it. Otherwise the prompt shakes.
             if (GameManager.Instance.HasItem(requiredItem, out var _))
