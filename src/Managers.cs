@@ -42,27 +42,24 @@ public class Managers : MonoBehaviour
     }
     private void SetResolution(int width, int height)
     {
-        int setWidth = width;
-        int setHeight = height;
-
         int deviceWidth = Screen.width;
         int deviceHeight = Screen.height;
         // Keeps the device's aspect at a width of 1920, so a 2400x1080 screen gets 1920x864.
-        Screen.SetResolution(setWidth, (int)(((float)deviceHeight / deviceWidth) * setWidth), true);
-        Camera Camera = Camera.main;
-        if (Camera == null) return;
+        Screen.SetResolution(width, (int)(((float)deviceHeight / deviceWidth) * width), true);
+        Camera camera = Camera.main;
+        if (camera == null) return;
 
         // A device wider than 16:9 gets side bars: at 2400x1080 the width is 1.778 / 2.222 = 0.8,
         // starting at x 0.1. Otherwise bars go top and bottom.
-        if ((float)setWidth / setHeight < (float)deviceWidth / deviceHeight)
+        if ((float)width / height < (float)deviceWidth / deviceHeight)
         {
-            float newWidth = ((float)setWidth / setHeight) / ((float)deviceWidth / deviceHeight);
-            Camera.rect = new Rect((1f - newWidth) / 2f, 0f, newWidth, 1f);
+            float newWidth = ((float)width / height) / ((float)deviceWidth / deviceHeight);
+            camera.rect = new Rect((1f - newWidth) / 2f, 0f, newWidth, 1f);
         }
         else
         {
-            float newHeight = ((float)deviceWidth / deviceHeight) / ((float)setWidth / setHeight);
-            Camera.rect = new Rect(0f, (1f - newHeight) / 2f, 1f, newHeight);
+            float newHeight = ((float)deviceWidth / deviceHeight) / ((float)width / height);
+            camera.rect = new Rect(0f, (1f - newHeight) / 2f, 1f, newHeight);
         }
     }
 }
