@@ -90,9 +90,9 @@ public class UIGame : MonoBehaviour
 
         // Pool exhausted: grows with a fresh clone; returned sliders join the pool, so it never
         // shrinks.
-        var _tempSlider = Instantiate(_interactHpSlider, _interactHpSlider.transform.parent);
-        _tempSlider.gameObject.SetActive(true);
-        return _tempSlider;
+        var slider = Instantiate(_interactHpSlider, _interactHpSlider.transform.parent);
+        slider.gameObject.SetActive(true);
+        return slider;
     }
 
     public void ReturnInteractHp(Slider slider)
