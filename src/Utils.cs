@@ -17,10 +17,8 @@ public static class Utils
     /// </summary>
     public static bool Random(float value)
     {
-        float tempValue = value / 1000;
         // UnityEngine.Random.value is in [0, 1], so 0 never passes.
-        bool valid = UnityEngine.Random.value < tempValue;
-        return valid;
+        return UnityEngine.Random.value < value / 1000;
     }
 
     /// <summary>
@@ -45,8 +43,8 @@ public static class Utils
         // Overlay canvases need a null camera; other modes use the canvas's own camera.
         RectTransformUtility.ScreenPointToLocalPointInRectangle((canvas.transform as RectTransform),
             screenPos, canvas.renderMode == RenderMode.ScreenSpaceOverlay ? null : canvas.worldCamera,
-            out Vector2 screenPosition);
-        return screenPosition;
+            out Vector2 localPosition);
+        return localPosition;
     }
 
     public static Vector3 WorldToUIPosition(Transform parent, Vector3 worldPos)
@@ -58,9 +56,9 @@ public static class Utils
             parent as RectTransform,
             screenPos,
             null,
-            out Vector2 screenPosition);
+            out Vector2 localPosition);
 
-        return new Vector3(screenPosition.x, screenPosition.y);
+        return new Vector3(localPosition.x, localPosition.y);
     }
 
     public static string ToCommaString(this long number)
@@ -211,15 +209,11 @@ public static class Utils
 
     public static string GetMoneyString(int val)
     {
-        string money = "";
-        money = val.ToString("#,0");
-
-        return money;
+        return val.ToString("#,0");
     }
-    public static string GetMoneyString(long uValue)
+    public static string GetMoneyString(long val)
     {
-        string value = string.Format("{0:#,0}", uValue);
-        return value;
+        return string.Format("{0:#,0}", val);
     }
 
     public static Color HexToColor(string hex)
