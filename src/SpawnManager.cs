@@ -64,13 +64,13 @@ public class SpawnManager : MonoBehaviour
             obj.transform.localPosition = Vector3.zero;
             obj.transform.localRotation = Quaternion.identity;
             obj.transform.localScale = _monster.transform.localScale;
-            obj.gameObject.SetActive(false);
+            obj.SetActive(false);
             _monsterPool.Enqueue(obj);
         }
         if (!_enableObjects.Contains(_monster))
         {
             _monsterPool.Enqueue(_monster);
-            _monster.gameObject.SetActive(false);
+            _monster.SetActive(false);
         }
     }
     private InteractableObject GetObject()
@@ -91,7 +91,7 @@ public class SpawnManager : MonoBehaviour
             MakeMonsterObject(5);
         }
         GameObject obj = _monsterPool.Dequeue();
-        obj.gameObject.SetActive(true);
+        obj.SetActive(true);
         return obj;
     }
 
