@@ -14,7 +14,7 @@ public sealed class ResourcesProvider : IResourceProvider
     {
         var req = Resources.LoadAsync<T>(key);
         await req;
-        return ((T)(object)req.asset, null);
+        return ((T)req.asset, null);
     }
 
     public T LoadAssetSync<T>(string key) where T : UnityEngine.Object
